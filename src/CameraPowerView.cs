@@ -15,6 +15,8 @@ public partial class CameraPowerView : MonoBehaviour {
 	private float actualTime;
 	private Quaternion playerAngle;
 	private Quaternion viewAngle;
+	private Vector3 cameraPlayerPos;
+	private Vector3 viewPos;
 
 	void Start() 
 	{

@@ -6,6 +6,7 @@ public partial class Joystick : MonoBehaviour, IDragHandler, IPointerUpHandler, 
 
 	public Image bgImg;
 	public Image joystickImg;
+	private Vector3 inputVector;
 
 	public CameraMovement cameraMovementScript;
     public NetCameraMovement netCameraMovementScript;

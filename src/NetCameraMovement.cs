@@ -13,6 +13,7 @@ public partial class NetCameraMovement : MonoBehaviour
     private Transform cameraRadar;
     public Transform pistol;
     public GameObject joystickGO;
+    public Vector3 joystickValue;
 
     private void Awake()
     {

@@ -21,6 +21,7 @@ public partial class NetGhost : NetworkBehaviour
     
     private bool isBulletPlayer1;
     private bool itsDead;
+    private Vector3 target;
 
     void Start()
     {

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
         public Image bgImg;
         public Image joystickImg;
+        private Vector3 inputVector;
         public CameraMovement cameraMovementScript;
         // Start is called before the first frame update
         void Start()

@@ -12,6 +12,7 @@ public partial class Weapon : MonoBehaviour
     public GameObject bulletPrefab;
     public Transform bulletSpawn;
     bool lookSky;
+    Vector3 lookPos;
   
 
     private void Update()
