@@ -212,7 +212,9 @@ namespace UnityEngine
         /// <summary>Runs inside each frame after physics contacts; the networking stand-in polls here.</summary>
         public static event Action frameHooks;
 
-        internal static IEnumerable<GameObject> Live() { return objects.Where(g => g.inScene && !g.destroyed && g.activeInHierarchy).ToList(); }
+        /// <summary>The active scene objects, in the order they were made.</summary>
+        public static List<GameObject> Objects() { return Live().ToList(); }
+        internal static IEnumerable<GameObject> Live() { return objects.Where(g => g.transform.root.gameObject.inScene && !g.destroyed && g.activeInHierarchy).ToList(); }
 
         public static void Reset()
         {
@@ -226,14 +228,13 @@ namespace UnityEngine
         public static GameObject Prefab(GameObject go)
         {
             go.inScene = false;
-            foreach (Transform c in go.transform.children) Prefab(c.gameObject);
             return go;
         }
 
         public static void LoadNow(int index)
         {
             foreach (GameObject g in objects.ToList())
-                if (g.inScene && !g.transform.root.gameObject.keep) { g.destroyed = true; objects.Remove(g); }
+                if (g.transform.root.gameObject.inScene && !g.transform.root.gameObject.keep) { g.destroyed = true; objects.Remove(g); }
             coroutines.RemoveAll(c => c.owner.destroyed || c.owner.gameObject.destroyed);
             invokes.RemoveAll(c => c.owner.gameObject.destroyed);
             activeScene = index;
@@ -246,7 +247,7 @@ namespace UnityEngine
         // Awake and OnEnable for every component of an object that has just become active, children included.
         internal static void Activate(GameObject go)
         {
-            if (!go.inScene || !go.activeInHierarchy) return;
+            if (!go.transform.root.gameObject.inScene || !go.activeInHierarchy) return;
             bool first = !go.awoken;
             go.awoken = true;
             foreach (Component c in go.components.ToList())
