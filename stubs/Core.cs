@@ -221,6 +221,7 @@ namespace UnityEngine
             foreach (GameObject g in objects) g.destroyed = true;
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
             activeScene = sceneToLoad = -1; asyncLoad = null;
+            PlayerPrefs.Reload(); Physics.Clear();
             Time.timeScale = 1f; Time.timeAsDouble = Time.unscaledTimeAsDouble = 0; Time.frameCount = 0;
         }
 

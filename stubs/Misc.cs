@@ -13,6 +13,7 @@ namespace UnityEngine
         static Dictionary<string, string> values;
         static string loadedFrom;
 
+        internal static void Reload() { values = null; }
         static Dictionary<string, string> Values()
         {
             if (values == null || loadedFrom != path)
