@@ -166,6 +166,7 @@ public class Ghost : MonoBehaviour {
 		int goDie = Random.Range(0, ghostDiedPrefabs.Length);
 		Instantiate(ghostDiedPrefabs[goDie], transform.position, Quaternion.identity);
 		Instantiate(ghostDiedSound, transform.position, Quaternion.identity);
+		Instantiate(coinsSpawner, transform.position, Quaternion.identity).GetComponent<CoinSpawner>().CoinsToSpawn(3);
 		Destroy(this.gameObject);
 	}
 

@@ -143,6 +143,7 @@ public class NetPauseRestart : NetworkBehaviour
         NetworkManager.singleton.StopHost();
         NetworkManager.singleton.StopMatchMaker();
         NetworkManager.Shutdown();
+        Destroy(GameObject.Find("NetworkManager"));
 
     }
 

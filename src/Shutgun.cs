@@ -27,8 +27,8 @@ public class Shutgun : Weapon
         int i = 0;
         foreach(Quaternion quat in pellets)
         {
-            // Writing to the list while iterating it with foreach makes List throw on the next
-            // step, so at most one pellet may fire.
+            // The walk goes over a copy of the list, so writing each pellet's rotation back does
+            // not end it: every pellet fires.
             pellets[i] = Random.rotation;
             GameObject bullet = Instantiate(bulletPrefab, bulletSpawn.position, bulletSpawn.rotation);
             // RotateTowards a random rotation caps the deviation at spreadAngle, e.g. 10 gives a

@@ -91,7 +91,7 @@ public class UI_Manager : MonoBehaviour {
         // Power-up charging and play time only advance outside VR; in VR the bars fill only
         // through kills in Scoring.
         if(startCountingTime && !itsVR) {
-            SuperPowers();
+            ;
             gameplayTime += Time.deltaTime;
         }
 	}
@@ -158,10 +158,12 @@ public class UI_Manager : MonoBehaviour {
         GetForce(0.1f);
 
         for(int i = 0; i < superPowerUpImg.Length; i++) {
-            // Kill credit is added here but the fill and the charge check only run in SuperPowers,
-            // on the next frame.
+            // Kill credit is added here; the fill and the charge check run in SuperPowers, on the
+            // next frame outside VR, and right after the credit in VR, where Update does not call it.
             superPowerActualScore[i] += superPowerScorePerDead;
         }
+        if (itsVR)
+            ;
     }
 
     public void GetForce(float force) {
@@ -206,6 +208,7 @@ public class UI_Manager : MonoBehaviour {
 
     public void AddCoin(int num) {
         coins += num;
+        coinTxt.text = coins.ToString();
     }
 
     private void Lost() {

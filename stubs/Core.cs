@@ -218,7 +218,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject g in objects) g.destroyed = true;
+            foreach (GameObject g in objects) { g.destroyed = true; foreach (Component k in g.components) k.destroyed = true; }
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
             activeScene = sceneToLoad = -1; asyncLoad = null;
             PlayerPrefs.Reload(); Physics.Clear();
@@ -235,7 +235,7 @@ namespace UnityEngine
         public static void LoadNow(int index)
         {
             foreach (GameObject g in objects.ToList())
-                if (g.transform.root.gameObject.inScene && !g.transform.root.gameObject.keep) { g.destroyed = true; objects.Remove(g); }
+                if (g.transform.root.gameObject.inScene && !g.transform.root.gameObject.keep) { g.destroyed = true; foreach (Component k in g.components) k.destroyed = true; objects.Remove(g); }
             coroutines.RemoveAll(c => c.owner.destroyed || c.owner.gameObject.destroyed);
             invokes.RemoveAll(c => c.owner.gameObject.destroyed);
             activeScene = index;
