@@ -83,8 +83,14 @@ public static class Play
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// <summary>Runs one typed command.</summary>
+    /// <summary>Runs one typed command; an exception in the game's code is logged, as the engine does.</summary>
     public static void Run(string line)
+    {
+        try { Command(line); }
+        catch (Exception e) { Debug.LogException(e); }
+    }
+
+    static void Command(string line)
     {
         string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return;

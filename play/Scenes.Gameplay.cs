@@ -170,7 +170,9 @@ public static partial class Scenes
     {
         GameObject laser = Bolt("Laser", 25);
         laser.AddComponent<Laser>();
-        Shutgun shutgun = Weapon<Shutgun>("Shutgun", 0.8f, 60f, Bolt("Pellet", 20));
+        GameObject pellet = Bolt("Pellet", 20);
+        pellet.GetComponent<SphereCollider>().isTrigger = true;
+        Shutgun shutgun = Weapon<Shutgun>("Shutgun", 0.8f, 60f, pellet);
         shutgun.pelletCount = 8;
         shutgun.spreadAngle = 10f;
 

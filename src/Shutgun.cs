@@ -25,7 +25,7 @@ public class Shutgun : Weapon
     {
         SoundManager.instance.Shutgun();
         int i = 0;
-        foreach(Quaternion quat in pellets)
+        foreach(Quaternion quat in pellets.ToArray())
         {
             // The walk goes over a copy of the list, so writing each pellet's rotation back does
             // not end it: every pellet fires.
@@ -46,7 +46,7 @@ public class Shutgun : Weapon
     {
         SoundManager.instance.Shutgun();
         int i = 0;
-        foreach (Quaternion quat in pellets)
+        foreach (Quaternion quat in pellets.ToArray())
         {
             pellets[i] = Random.rotation;
             GameObject bullet = Instantiate(bulletPrefab, bulletSpawn.position, bulletSpawn.rotation);

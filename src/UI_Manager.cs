@@ -91,7 +91,7 @@ public class UI_Manager : MonoBehaviour {
         // Power-up charging and play time only advance outside VR; in VR the bars fill only
         // through kills in Scoring.
         if(startCountingTime && !itsVR) {
-            ;
+            SuperPowers();
             gameplayTime += Time.deltaTime;
         }
 	}
@@ -163,7 +163,7 @@ public class UI_Manager : MonoBehaviour {
             superPowerActualScore[i] += superPowerScorePerDead;
         }
         if (itsVR)
-            ;
+            SuperPowers();
     }
 
     public void GetForce(float force) {

@@ -84,7 +84,7 @@ namespace UnityEngine.Networking
         static TcpListener listener;
         static NetworkManager manager;
         static readonly List<NetworkConnection> connections = new List<NetworkConnection>();
-        static readonly Dictionary<GameObject, NetworkConnection> players = new Dictionary<GameObject, NetworkConnection>(ReferenceEqualityComparer.Instance);
+        internal static readonly Dictionary<GameObject, NetworkConnection> players = new Dictionary<GameObject, NetworkConnection>(ReferenceEqualityComparer.Instance);
         // While a scene loads: then the host's client connects (first load) or every player is added again.
         static bool loading, again;
 
@@ -145,19 +145,12 @@ namespace UnityEngine.Networking
 
         /// <summary>The object already exists on the host, and no state goes to clients: it only starts as a client object.</summary>
         public static void Spawn(GameObject obj) { foreach (NetworkBehaviour b in obj.GetComponents<NetworkBehaviour>()) b.OnStartClient(); }
-
-        internal static bool AddPlayerForConnection(NetworkConnection conn, GameObject player, short playerControllerId)
-        {
-            players[player] = conn;
-            Spawn(player);
-            return true;
-        }
     }
 
     /// <summary>A client: the host's own, or one that connects to a host in another process.</summary>
     public class NetworkClient
     {
-        static readonly List<NetworkClient> all = new List<NetworkClient>();
+        static NetworkClient remote;
         readonly NetworkManager manager;
         readonly Socket socket;
 
@@ -166,7 +159,7 @@ namespace UnityEngine.Networking
         {
             this.manager = manager;
             socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { Blocking = false };
-            all.Add(this);
+            remote = this;
             try { socket.Connect(Dns.GetHostAddresses(manager.networkAddress).First(a => a.AddressFamily == AddressFamily.InterNetwork), manager.networkPort); }
             catch (SocketException e) when (e.SocketErrorCode == SocketError.WouldBlock || e.SocketErrorCode == SocketError.InProgress) { }
             catch (SocketException) { Failed(); return; }
@@ -194,10 +187,9 @@ namespace UnityEngine.Networking
         {
             Engine.frameHooks -= Poll;
             socket.Close();
-            all.Remove(this);
         }
 
-        internal static void ShutdownAll() { foreach (NetworkClient c in all.ToList()) c.Close(); }
+        internal static void ShutdownAll() { remote?.Close(); remote = null; }
     }
 
     public class NetworkManager : MonoBehaviour
@@ -225,7 +217,8 @@ namespace UnityEngine.Networking
         {
             Vector3 at = playerPrefab.transform.position + Vector3.right * 4f * conn.connectionId;
             GameObject player = Instantiate(playerPrefab, at, playerPrefab.transform.rotation);
-            NetworkServer.AddPlayerForConnection(conn, player, playerControllerId);
+            NetworkServer.players[player] = conn;
+            NetworkServer.Spawn(player);
         }
 
         public virtual NetworkClient StartHost()
@@ -325,10 +318,11 @@ namespace UnityEngine.Networking
             running = false;
         }
 
-        // A server sends every broadcastInterval ms of real time; a client takes what has come, while its object lives.
+        // While its object lives, a server sends every broadcastInterval ms of real time and a client takes what has come.
         void Poll()
         {
             if (!running) return;
+            if (!this) { StopBroadcast(); return; }
             if (server)
             {
                 if (Environment.TickCount64 < next) return;
@@ -336,7 +330,6 @@ namespace UnityEngine.Networking
                 next = Environment.TickCount64 + broadcastInterval;
                 return;
             }
-            if (!this) { StopBroadcast(); return; }
             while (running && socket.Available > 0)
             {
                 IPEndPoint from = null;

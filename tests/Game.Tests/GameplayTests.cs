@@ -16,11 +16,11 @@ public class GameplayTests : GameTest
 
     internal static int Count(string text, string part) { return text.Split(part).Length - 1; }
 
-    /// <summary>Aims at the ghost and holds Shoot until it is gone.</summary>
-    internal static void ShootDown(string ghost = "Ghost(Clone)")
+    /// <summary>Aims at the first ghost and holds Shoot until it is gone.</summary>
+    internal static void ShootDown()
     {
-        GameObject target = GameObject.Find(ghost);
-        for (int i = 0; i < 40 && target; i++) Run("look " + ghost, "press Shoot", "wait 0.1");
+        GameObject target = GameObject.Find("Ghost(Clone)");
+        for (int i = 0; i < 40 && target; i++) Run("look Ghost(Clone)", "press Shoot", "wait 0.1");
         Run("release Shoot");
     }
 
@@ -70,34 +70,43 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
+    public void TheJoystickIsHeldToItsCircleAndTurnsYawAndPitchUntilReleased()
+    {
+        Open("Gameplay");
+        Run("wait 0.1", "drag Joystick 100 100");
+        Assert.Equal(50f / Mathf.Sqrt(2f), Find<RectTransform>("JoystickImg").anchoredPosition.x, 3);
+        Run("wait 0.25", "release Joystick", "wait 0.25");
+        Vector3 view = GameObject.FindGameObjectWithTag("Player").transform.eulerAngles;
+        Assert.Equal(21.2f, view.y, 1f);
+        Assert.Equal(360f - 21.2f, view.x, 1f);
+        Assert.Equal(Vector2.zero, Find<RectTransform>("JoystickImg").anchoredPosition);
+    }
+
+    [Fact]
     public void WavesSpawnGhostsFarOutThatFlyInAndTheNextWaveHasThreeMore()
     {
         Random.InitState(8);
         Open("Gameplay", "--gyro");
         Transform container = GameObject.Find("GhostContainer").transform;
-        Dictionary<int, List<GameObject>> waves = new Dictionary<int, List<GameObject>> { { 1, new List<GameObject>() }, { 2, new List<GameObject>() } };
+        List<GameObject> seen = new List<GameObject>();
         List<float> spawned = new List<float>();
         Run("wait 0.05");
         while (Find<Text>("WaveBar").text != "3")
         {
             foreach (Transform g in container)
-                if (!waves.Values.Any(w => w.Contains(g.gameObject)))
+                if (!seen.Contains(g.gameObject))
                 {
                     Assert.True(new Vector2(g.position.x, g.position.z).magnitude >= 35f - 0.1f);
-                    waves[waves[1].Count < 10 ? 1 : 2].Add(g.gameObject);
+                    seen.Add(g.gameObject);
                     spawned.Add(Time.time);
-                    if (spawned.Count == 1)
-                    {
-                        float far = g.position.magnitude;
-                        Run("wait 1");
-                        Assert.Equal(far - 2f, g.position.magnitude, 1);
-                    }
+                    float far = g.position.magnitude;
+                    if (seen.Count == 1) { Run("wait 1"); Assert.Equal(far - 2f, g.position.magnitude, 1); }
                 }
-            if (waves[1].Count == 10 && container.childCount == 0 && waves[2].Count == 0) Assert.Equal("2", Find<Text>("WaveBar").text);
+            if (seen.Count == 10 && container.childCount == 0) { Run("wait 0.02"); Assert.Equal("2", Find<Text>("WaveBar").text); }
             if (container.childCount > 0) Run("look Ghost(Clone)", "press Shoot");
             Run("wait 0.05");
         }
-        Assert.Equal(13, waves[2].Count);
+        Assert.Equal(10 + 13, seen.Count);
         Assert.Equal("23", Find<Text>("ScoreTxt").text);
         Assert.InRange((spawned[9] - spawned[1]) / 8, 1.98f, 2.05f);
         Assert.InRange((spawned[22] - spawned[10]) / 12, 1.88f, 1.95f);
@@ -161,6 +170,8 @@ public class GameplayTests : GameTest
         Assert.NotNull(GameObject.Find("PauseUI"));
         Assert.Null(GameObject.Find("Ghost(Clone)"));
         Run("tap Resume", "wait 2");
+        Assert.Equal(1f, Time.timeScale);
+        Run("tap Pause", "tap Pause");
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(GameObject.Find("PauseUI"));
         Assert.NotNull(GameObject.Find("Ghost(Clone)"));

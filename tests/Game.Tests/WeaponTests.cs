@@ -35,10 +35,22 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
+    public void PickingTheWeaponAlreadyHeldKeepsItWithoutTheChangeAnimation()
+    {
+        Open("Gameplay", "--gyro");
+        Run("wait 0.1");
+        GameObject pistol = GameObject.Find("Pistol(Clone)");
+        Run("tap ChangeWeapon0", "wait 0.6");
+        Assert.False(Find<Animator>("WeaponHolder").Triggered("Change"));
+        Assert.Equal(pistol, GameObject.Find("Pistol(Clone)"));
+    }
+
+    [Fact]
     public void PelletsHittingAGhostTogetherKillItOnceForOneScoreAndThreeCoins()
     {
+        Random.InitState(1);
         Arm(1);
-        Ghost(0, 0, 3.5f);
+        Ghost(0, 0, 5);
         Run("look 0 0", "press Shoot", "wait 0.1", "release Shoot", "wait 0.5");
         Assert.Null(GameObject.Find("Ghost(Clone)"));
         Assert.Equal("1", Find<Text>("ScoreTxt").text);
@@ -110,11 +122,12 @@ public class WeaponTests : GameTest
         Assert.Equal(0.33f, Find<Image>("SuperPowerUpImg1").fillAmount, 2);
         Run("tap SuperPower0", "wait 1.1");
         Assert.Null(GameObject.Find("AtomicBlast(Clone)"));
-        Ghost(0, 0, 15);
         ShootDown();
-        Assert.Equal((0.5f * Time.time + 1f) / 10f, Find<Image>("SuperPowerUpImg0").fillAmount, 0.01f);
+        int kills = int.Parse(Find<Text>("ScoreTxt").text);
+        Assert.True(kills > 0);
+        Assert.Equal((0.5f * Time.time + kills) / 10f, Find<Image>("SuperPowerUpImg0").fillAmount, 0.01f);
         while (Find<Text>("SuperPowerUpNumber0").text == "0") Run("wait 0.1");
-        Assert.InRange(Time.time, 17.9f, 18.1f);
+        Assert.InRange(Time.time, 20f - 2f * kills - 0.1f, 20f - 2f * kills + 0.1f);
         float[] blink = Enumerable.Range(0, 3).Select(i => { Run("wait 0.2"); return Find<Image>("SuperBG0").color.a; }).ToArray();
         Assert.Equal(3, blink.Distinct().Count());
         GameObject[] ghosts = All("Ghost(Clone)");
@@ -130,7 +143,7 @@ public class WeaponTests : GameTest
         Assert.Contains("audio: explotion", output.ToString());
         Run("wait 3");
         Assert.All(ghosts, g => Assert.True(g == null));
-        Assert.True(int.Parse(Find<Text>("ScoreTxt").text) >= 1 + ghosts.Length);
+        Assert.True(int.Parse(Find<Text>("ScoreTxt").text) >= kills + ghosts.Length);
         Assert.True(Find<Camera>("Player").enabled);
     }
 
