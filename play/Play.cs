@@ -52,7 +52,7 @@ public static class Play
         Screen.height = int.Parse(screen.Split('x')[1]);
         SystemInfo.graphicsMemorySize = int.Parse(Option(args, "--memory", "2048"));
         PlayerPrefs.path = Option(args, "--prefs", "player.prefs");
-        Input.gyro.attitude = Quaternion.identity;
+        Face(0f, 0f);
         Engine.scenes.Clear();
         Engine.scenes.Add(new KeyValuePair<string, Action>("Splash", Scenes.Splash));
         Engine.scenes.Add(new KeyValuePair<string, Action>("Menu", Scenes.Menu));
@@ -153,6 +153,12 @@ public static class Play
             yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
             pitch = -(float)Math.Asin(d.y) * Mathf.Rad2Deg;
         }
+        Face(yaw, pitch);
+    }
+
+    // The attitude that the camera scripts turn into this yaw and pitch.
+    static void Face(float yaw, float pitch)
+    {
         Input.gyro.attitude = Quaternion.Euler(pitch, yaw, 0f) * Quaternion.Inverse(new Quaternion(0, 0, 1, 0));
     }
 
