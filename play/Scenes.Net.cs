@@ -34,8 +34,8 @@ public static partial class Scenes
         manager.playerPrefab = player;
         manager.spawnPrefabs = new List<GameObject> { player, player, bolt };
 
-        GameObject hit = Make.Prefab(Make.Add<ParticleSystem>("GhostHit").gameObject);
-        GameObject[] died = { Make.Prefab(Make.Add<ParticleSystem>("GhostBurst1").gameObject), Make.Prefab(Make.Add<ParticleSystem>("GhostBurst2").gameObject) };
+        GameObject hit = Effect("GhostHit");
+        GameObject[] died = { Effect("GhostBurst1"), Effect("GhostBurst2") };
         GameObject sound = DeadSound();
         for (int i = 1; i <= 6; i++)
         {
@@ -83,9 +83,7 @@ public static partial class Scenes
         ui.fearForce = Make.Image("FearForce", game, 0.5f);
         ui.waveText = Make.Text("WaveText", game);
         // The wave number's animation hides itself when it ends.
-        waves.wavesAnimGO = Make.Hidden(Make.UI("WavesAnim", game));
-        GameObject wavesAnim = waves.wavesAnimGO;
-        wavesAnim.AddComponent<Animator>().events.Add(new KeyValuePair<float, Action>(2f, () => wavesAnim.SetActive(false)));
+        waves.wavesAnimGO = Shown(Make.UI("WavesAnim", game), 2f);
         ui.normalRadar = Make.Hidden(Make.UI("NormalRadar", canvas));
         ui.joystickRadar = Make.Hidden(Make.UI("JoystickRadar", canvas));
 

@@ -18,8 +18,8 @@ public static partial class Scenes
         GameObject ghost = Make.Prefab(Make.Obj("MenuGhost"));
         Make.Sphere(ghost, 1f);
         MenuGhost menuGhost = ghost.AddComponent<MenuGhost>();
-        menuGhost.explotionPrefab1 = Make.Prefab(Make.Add<ParticleSystem>("GhostBurst1").gameObject);
-        menuGhost.explotionPrefab2 = Make.Prefab(Make.Add<ParticleSystem>("GhostBurst2").gameObject);
+        menuGhost.explotionPrefab1 = Effect("GhostBurst1");
+        menuGhost.explotionPrefab2 = Effect("GhostBurst2");
         menuGhost.deadSoundPrefab = DeadSound();
         menu.menuGhostPrefab = new[] { ghost };
 

@@ -43,11 +43,9 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool inScene = true, keep, awoken;
         public string tag = "Untagged";
-        public int layer;
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; internal set; }
 
-        public GameObject() : this("GameObject") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -60,14 +58,13 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return this; } }
         public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
             if (activeSelf == value) return;
             activeSelf = value;
             if (value) Engine.Activate(this);
-            else Engine.StopCoroutines(this);
+            else Engine.StopCoroutines();
         }
 
         public Component AddComponent(Type t)
@@ -108,9 +105,7 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
     }
@@ -128,7 +123,6 @@ namespace UnityEngine
                 if (value && gameObject.awoken && gameObject.activeInHierarchy) Engine.Send(this, "OnEnable");
             }
         }
-        public bool isActiveAndEnabled { get { return on && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -139,15 +133,11 @@ namespace UnityEngine
             if (co.Step()) Engine.coroutines.Add(co);
             return co;
         }
-        public void StopCoroutine(Coroutine co) { Engine.coroutines.Remove(co); }
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
         public void Invoke(string method, float time) { InvokeRepeating(method, time, -1f); }
         public void InvokeRepeating(string method, float time, float rate)
         {
             Engine.invokes.Add(new Engine.Call { owner = this, method = method, at = Time.time + time, rate = rate });
         }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -184,9 +174,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return frame * timeScale; } }
         public static float unscaledDeltaTime { get { return frame; } }
         public static float time { get { return (float)timeAsDouble; } }
-        public static float unscaledTime { get { return (float)unscaledTimeAsDouble; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledTimeAsDouble; } }
-        public static int frameCount { get; internal set; }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
@@ -218,11 +205,11 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject g in objects) { g.destroyed = true; foreach (Component k in g.components) k.destroyed = true; }
+            foreach (GameObject g in objects) Gone(g);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
             activeScene = sceneToLoad = -1; asyncLoad = null;
             PlayerPrefs.Reload(); Physics.Clear();
-            Time.timeScale = 1f; Time.timeAsDouble = Time.unscaledTimeAsDouble = 0; Time.frameCount = 0;
+            Time.timeScale = 1f; Time.timeAsDouble = Time.unscaledTimeAsDouble = 0;
         }
 
         /// <summary>Marks an object and its children as a prefab: out of the scene, no messages, kept across loads.</summary>
@@ -235,7 +222,7 @@ namespace UnityEngine
         public static void LoadNow(int index)
         {
             foreach (GameObject g in objects.ToList())
-                if (g.transform.root.gameObject.inScene && !g.transform.root.gameObject.keep) { g.destroyed = true; foreach (Component k in g.components) k.destroyed = true; objects.Remove(g); }
+                if (g.transform.root.gameObject.inScene && !g.transform.root.gameObject.keep) { Gone(g); objects.Remove(g); }
             coroutines.RemoveAll(c => c.owner.destroyed || c.owner.gameObject.destroyed);
             invokes.RemoveAll(c => c.owner.gameObject.destroyed);
             activeScene = index;
@@ -251,21 +238,18 @@ namespace UnityEngine
             if (!go.transform.root.gameObject.inScene || !go.activeInHierarchy) return;
             bool first = !go.awoken;
             go.awoken = true;
-            foreach (Component c in go.components.ToList())
-            {
-                if (first) Send(c, "Awake");
-                if (!(c is Behaviour b) || b.enabled) Send(c, "OnEnable");
-            }
+            foreach (Component c in go.components.ToList()) Wake(c, first);
             foreach (Transform child in go.transform.children.ToList()) Activate(child.gameObject);
         }
 
-        internal static void Wake(Component c)
+        internal static void Wake(Component c, bool awake = true)
         {
-            Send(c, "Awake");
+            if (awake) Send(c, "Awake");
             if (!(c is Behaviour b) || b.enabled) Send(c, "OnEnable");
         }
 
-        internal static void StopCoroutines(GameObject go)
+        // Coroutines end with their object's deactivation.
+        internal static void StopCoroutines()
         {
             coroutines.RemoveAll(c => !c.owner.gameObject.activeInHierarchy);
         }
@@ -311,7 +295,6 @@ namespace UnityEngine
         /// <summary>One frame of 1/60 s, in the engine's order.</summary>
         public static void Frame()
         {
-            Time.frameCount++;
             Time.timeAsDouble += Time.deltaTime;
             Time.unscaledTimeAsDouble += Time.unscaledDeltaTime;
             foreach (Component c in Running())
@@ -344,7 +327,7 @@ namespace UnityEngine
             Each("LateUpdate");
             foreach (Pending p in destroys.ToList())
                 if (Time.timeAsDouble >= p.at - 1e-6) { destroys.Remove(p); DestroyNow(p.target); }
-            if (asyncLoad != null && asyncLoad.allowSceneActivation) { sceneToLoad = asyncLoad.index; asyncLoad.isDone = true; asyncLoad = null; }
+            if (asyncLoad != null && asyncLoad.allowSceneActivation) { sceneToLoad = asyncLoad.index; asyncLoad = null; }
             if (sceneToLoad >= 0) { int i = sceneToLoad; sceneToLoad = -1; LoadNow(i); }
         }
 
@@ -361,10 +344,16 @@ namespace UnityEngine
             GameObject go = (GameObject)obj;
             foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
             if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
-            go.destroyed = true;
-            foreach (Component k in go.components) k.destroyed = true;
+            Gone(go);
             objects.Remove(go);
             coroutines.RemoveAll(co => co.owner.gameObject == go);
+        }
+
+        // An object and its components count as destroyed (== null) from now on.
+        static void Gone(GameObject go)
+        {
+            go.destroyed = true;
+            foreach (Component k in go.components) k.destroyed = true;
         }
 
         internal static Object Clone(Object original, Transform parent, bool placed, Vector3? position, Quaternion? rotation)
@@ -384,7 +373,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
             GameObject go = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
-            go.tag = src.tag; go.layer = src.layer;
+            go.tag = src.tag;
             if (!src.activeSelf) go.activeSelf = false;
             go.transform.localPosition = src.transform.localPosition;
             go.transform.localRotation = src.transform.localRotation;
@@ -438,8 +427,6 @@ namespace UnityEngine
     {
         internal int index;
         public bool allowSceneActivation = true;
-        public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0.9f; } }
     }
 }
 

@@ -41,9 +41,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { return Values().TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values().TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static void SetString(string key, string value) { Set(key, value); }
-        public static bool HasKey(string key) { return Values().ContainsKey(key); }
-        public static void DeleteAll() { Values().Clear(); Save(); }
     }
 
     public static class SystemInfo
@@ -99,7 +96,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine(message); }
         public static void LogException(Exception e) { Console.WriteLine(e); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
@@ -117,8 +113,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; if (clip != null) Console.WriteLine("audio: " + clip.name); }
         public void Stop() { isPlaying = false; }
@@ -127,16 +121,11 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour { }
 
-    public class Camera : Behaviour
-    {
-        public float fieldOfView = 60f;
-    }
+    public class Camera : Behaviour { }
 
-    public enum LightType { Spot, Directional, Point }
     public class Light : Behaviour
     {
         public float intensity = 1f;
-        public Color color = Color.white;
     }
 
     public class Sprite : Object { }
@@ -144,7 +133,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     public class Animator : Behaviour
@@ -169,11 +157,9 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool playOnAwake;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        void Awake() { if (playOnAwake) isPlaying = true; }
     }
 }
 
@@ -222,7 +208,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (UnityAction c in calls.ToList()) c(); }
 
         // A listener whose target is a cloned component is bound to the clone.

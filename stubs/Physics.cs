@@ -51,8 +51,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit
@@ -63,11 +61,7 @@ namespace UnityEngine
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
-    public struct Ray
-    {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-    }
+    public struct Ray { }
 
     public static class Physics
     {
@@ -109,15 +103,16 @@ namespace UnityEngine
                     Collider a = all[i], b = all[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if (ra != null && ra == rb) continue;
-                    Vector3 moveA = ra != null && bodies.Contains(ra) ? ra.transform.position - ra.start : Vector3.zero;
-                    Vector3 moveB = rb != null && bodies.Contains(rb) ? rb.transform.position - rb.start : Vector3.zero;
+                    Vector3 moveA = ra != null ? ra.transform.position - ra.start : Vector3.zero;
+                    Vector3 moveB = rb != null ? rb.transform.position - rb.start : Vector3.zero;
                     Vector3 rel = a.Centre - b.Centre;
                     if (SegmentDistance(rel - moveA + moveB, rel) > a.Radius + b.Radius) continue;
                     now.Add((a, b));
                     if (!touching.Contains((a, b))) begun.Add((a, b));
                 }
+            HashSet<Rigidbody> held = new HashSet<Rigidbody>(now.Where(p => Solid(p.Item1, p.Item2)).SelectMany(p => new[] { p.Item1.attachedRigidbody, p.Item2.attachedRigidbody }));
             foreach (Rigidbody body in bodies)
-                body.resting = !body.isKinematic && now.Any(p => Solid(p.Item1, p.Item2) && (p.Item1.attachedRigidbody == body || p.Item2.attachedRigidbody == body));
+                body.resting = !body.isKinematic && held.Contains(body);
             touching = now;
             foreach ((Collider a, Collider b) in begun)
             {
@@ -155,11 +150,6 @@ namespace UnityEngine
                 if (t <= best) { best = t; hitInfo = new RaycastHit { collider = c, distance = t, point = origin + dir * t }; }
             }
             return hitInfo.collider != null;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-        {
-            return Raycast(origin, direction, out RaycastHit hit, maxDistance);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)

@@ -32,10 +32,7 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
-    public class Outline : Behaviour
-    {
-        public Color effectColor = Color.black;
-    }
+    public class Outline : Behaviour { }
 }
 
 namespace UnityEngine.EventSystems
