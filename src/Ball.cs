@@ -20,9 +20,8 @@ public class Ball : MonoBehaviour
         if(col.gameObject.tag == "Ghost")
         {
             rb.isKinematic = false;
-            // The effect is parented to the ball, which is destroyed right after, so the effect
-            // goes with it.
-            Instantiate(explotionPrefab, transform);
+            // The effect is placed where the ball is, not parented to it, so it outlives the ball.
+            Instantiate(explotionPrefab, transform.position, transform.rotation);
             Explode();
         }
     }

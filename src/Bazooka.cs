@@ -32,10 +32,9 @@ public class Bazooka : Weapon
         {
             moveTime += Time.deltaTime;
 
-            // MoveTowards starts from the weapon position each frame with a growing step, so balls
-            // slide from the weapon pivot, not from their slots.
-            backBall.transform.position = Vector3.MoveTowards(transform.position, shootPos.position, moveTime / moveMaxTime);
-            backBackBall.transform.position = Vector3.MoveTowards(transform.position, initialPos.position, moveTime / moveMaxTime);
+            // MoveTowards starts from each ball's own position, so balls slide from their slots.
+            backBall.transform.position = Vector3.MoveTowards(backBall.transform.position, shootPos.position, moveTime / moveMaxTime);
+            backBackBall.transform.position = Vector3.MoveTowards(backBackBall.transform.position, initialPos.position, moveTime / moveMaxTime);
 
             // After 0.44 s the balls snap to their slots and the queue shifts; a new ball fills
             // the back slot.

@@ -62,7 +62,7 @@ public partial class CameraPowerView : MonoBehaviour {
 			{
 				transform.position = cameraPlayerPos;
 				transform.rotation = mainCameraScript.rotation;
-				startView = false;
+				returnView = false;
 				viewCamera.enabled = false;
 				playerCamera.enabled = true;
 			}

@@ -136,10 +136,9 @@ public class GameIntro : MonoBehaviour
         }
         else
         {
-            // The coroutine is started right before the scene load, so its delayed step depends on
-            // this object outliving the load.
+            // LoadDevice loads the scene once XR is off; loading it here would destroy this object,
+            // and the coroutine with it, before XR is switched off.
             StartCoroutine(LoadDevice("None"));
-            SceneManager.LoadScene("GameplayVR");
         }
 
         
@@ -150,5 +149,6 @@ public class GameIntro : MonoBehaviour
         XRSettings.LoadDeviceByName(newDevice);
         yield return new WaitForSeconds(0.1f);
         XRSettings.enabled = false;
+        SceneManager.LoadScene("GameplayVR");
     }
 }

@@ -39,8 +39,9 @@ public class Greanade : MonoBehaviour
         if (col.gameObject.tag == "Ghost")
         {
 
-            rb.isKinematic = false;
-            // Sticks to the ghost it hit so the blast happens where the ghost moves.
+            // Kinematic, so physics no longer moves it: it sticks to the ghost it hit and the blast
+            // happens where the ghost moves.
+            rb.isKinematic = true;
             transform.parent = col.gameObject.transform;        
         }
     }

@@ -46,6 +46,8 @@ public class NetManager : NetworkManager
         if (instance == null)
         {
             instance = this;
+            // This Awake hides the base manager's, which would have set the singleton.
+            singleton = this;
         }
         else
         {

@@ -42,11 +42,15 @@ public class NetPauseRestart : NetworkBehaviour
         pauseUI.SetActive(true);
 
         // Button references are looked up here rather than in Start, after the pause UI has been
-        // made active; a listener is added on every pause.
+        // made active; the listener of an earlier pause is removed first, so a click sends one
+        // command.
         pauseButton = GameObject.FindGameObjectWithTag("ResumeBtn").GetComponent<Button>();
         restartButton = GameObject.FindGameObjectWithTag("RestartBtn").GetComponent<Button>();
         quitButton = GameObject.FindGameObjectWithTag("QuitBtn").GetComponent<Button>();
 
+        pauseButton.onClick.RemoveListener(Resume);
+        restartButton.onClick.RemoveListener(Restart);
+        quitButton.onClick.RemoveListener(Quit);
         pauseButton.onClick.AddListener(Resume);
         restartButton.onClick.AddListener(Restart);
         quitButton.onClick.AddListener(Quit);
@@ -68,6 +72,9 @@ public class NetPauseRestart : NetworkBehaviour
             restartButton = GameObject.FindGameObjectWithTag("RestartBtn").GetComponent<Button>();
             quitButton = GameObject.FindGameObjectWithTag("QuitBtn").GetComponent<Button>();
 
+            pauseButton.onClick.RemoveListener(Resume);
+            restartButton.onClick.RemoveListener(Restart);
+            quitButton.onClick.RemoveListener(Quit);
             pauseButton.onClick.AddListener(Resume);
             restartButton.onClick.AddListener(Restart);
             quitButton.onClick.AddListener(Quit);

@@ -36,7 +36,8 @@ public class NetShoot : NetworkBehaviour
             return;
         }
         Debug.DrawRay(transform.position,cameraPos.forward *300, Color.red);
-        // When the ray hits nothing, enemyVisible and hit keep their values from the last hit.
+        // When the ray hits nothing, enemyVisible keeps its value from the last hit, but hit is
+        // cleared, so a shot then flies straight.
         if (Physics.Raycast(transform.position, cameraPos.forward, out hit, 300))
         {
             if(hit.collider.tag == "Ghost")
@@ -52,7 +53,6 @@ public class NetShoot : NetworkBehaviour
 
     void Shoot ()
     {
-        SoundManager.instance.BallShoot();
         if (isServer && isLocalPlayer)
         {
             serverIsShooting = true;
@@ -61,38 +61,39 @@ public class NetShoot : NetworkBehaviour
         {
             return;    
         }
-        CmdShoot(serverIsShooting);
+        SoundManager.instance.BallShoot();
+        // The shooter's own target travels with the shot, so every machine aims its copy the same
+        // way.
+        CmdShoot(serverIsShooting, enemyVisible && hit.collider != null ? hit.collider.gameObject : null);
         
     }
 
     [Command]
-    void CmdShoot(bool isServerShooting)
+    void CmdShoot(bool isServerShooting, GameObject target)
     {
-        CreateBullet(isServerShooting);
+        CreateBullet(isServerShooting, target);
         // The server spawns its own bullet and clients spawn theirs locally, so bullets are not
         // network objects and each machine simulates its own copy.
-        RpcCreateBullet(isServerShooting);
+        RpcCreateBullet(isServerShooting, target);
 
     }
 
     [ClientRpc]
-    void RpcCreateBullet(bool isServerShooting)
+    void RpcCreateBullet(bool isServerShooting, GameObject target)
     {
         if (!isServer)
         {
-            CreateBullet(isServerShooting);
+            CreateBullet(isServerShooting, target);
         }
     }
 
-    void CreateBullet(bool isServerShoot)
+    void CreateBullet(bool isServerShoot, GameObject target)
     {
         GameObject bullet = Instantiate (bulletPrefab, bulletSpawn.position, Quaternion.identity);
 
-        // enemyVisible and hit are only updated for the local player, so other machines aim from
-        // their own stale values and may send the bullet a different way.
-        if (enemyVisible && hit.collider != null)
+        if (target != null)
         {
-            bullet.transform.LookAt(hit.collider.transform.position);
+            bullet.transform.LookAt(target.transform.position);
             bullet.GetComponent<Rigidbody>().velocity = bullet.transform.forward * 100;
         }
         else

@@ -266,7 +266,10 @@ public class NetUI_Manager : NetworkBehaviour
 		}
 		else if(pFearForce + value <= 0)
 		{			
-			CmdLost();
+			// The bar empties once; later hits find it empty and do not end the game again.
+			if(pFearForce > 0)
+				CmdLost();
+			pFearForce = 0;
 		}   
 		else
 		{

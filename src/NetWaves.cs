@@ -159,8 +159,9 @@ public class NetWaves : NetworkBehaviour
         // Example: with 10 initial ghosts, an increment of 3 and waveNumber 2, the next wave
         // spawns 16 ghosts.
         ghostToSpawn = initialGhost + (ghostIncrement * waveNumber);
-        // Lowers the spawn interval by a fixed step each wave, e.g. 2.0 becomes 1.9 and then 1.8.
-        spawnTiming = spawnTiming - ghostDecrementTiming;
+        // Lowers the spawn interval by a fixed step each wave, e.g. 2.0 becomes 1.9 and then 1.8,
+        // never below minGhostSpawnTiming.
+        spawnTiming = Mathf.Max(spawnTiming - ghostDecrementTiming, minGhostSpawnTiming);
     }
 
     //COMPRUEBA SI LOS FANTASMAS HAN DESAPARECIDO

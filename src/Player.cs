@@ -121,8 +121,7 @@ public class Player : MonoBehaviour {
 		newWeapon = Instantiate(weaponPrefab[0], transform.position, Quaternion.identity) as GameObject;
 		newWeapon.transform.SetParent(weaponHolder);
 		newWeapon.transform.localPosition = new Vector3(0, 0, 0);
-		// An all-zero quaternion is not a unit rotation.
-		newWeapon.transform.rotation = new Quaternion(0,0,0,0);
+		newWeapon.transform.rotation = Quaternion.identity;
 		weaponScript = newWeapon.GetComponent<Weapon>();
 		GetWeaponParameters();
 	}
@@ -161,7 +160,7 @@ public class Player : MonoBehaviour {
 		newWeapon = Instantiate(weaponPrefab[index], transform.position, Quaternion.identity) as GameObject;
 		newWeapon.transform.SetParent(weaponHolder);
 		newWeapon.transform.localPosition = new Vector3(0, 0, 0);
-		newWeapon.transform.rotation = new Quaternion(0,0,0,0);
+		newWeapon.transform.rotation = Quaternion.identity;
 		weaponScript = newWeapon.GetComponent<Weapon>();
 		
 		GetWeaponParameters();

@@ -6,6 +6,7 @@ public class Raycaster : MonoBehaviour {
     private Player playerScript;
 
     RaycastHit hit;
+    private GameObject gazedObject;
     public Image raycastPointerImage;
     private float actualTimer = 0f;
     public float timeToActivateThings = 1.5f;
@@ -19,10 +20,15 @@ public class Raycaster : MonoBehaviour {
         // Buttons are matched by collider name, so renaming them in the scene breaks gaze
         // activation.
         if (Physics.Raycast(transform.position, transform.forward, out hit, 200)) {
+            // A new target starts its own dwell.
+            if (hit.collider.gameObject != gazedObject) {
+                gazedObject = hit.collider.gameObject;
+                actualTimer = 0;
+            }
             switch (hit.collider.name) {
                 case ("PlayBtn"):
-                    // Gaze must rest for timeToActivateThings seconds, 1.5 s by default, and the
-                    // timer is shared across targets.
+                    // Gaze must rest on the same target for timeToActivateThings seconds, 1.5 s by
+                    // default.
                     if (PointingCanvas())
                         ActivateRaycastObjective("PlayBtn", hit.collider.gameObject);
                     break;
@@ -48,8 +54,7 @@ public class Raycaster : MonoBehaviour {
                     else {
                         raycastPointerImage.fillAmount = 0;
                         actualTimer = 0;
-                        // Looking at any other collider releases the shot; a miss that hits no
-                        // collider does not.
+                        // Looking at any other collider releases the shot, as a miss does.
                         playerScript.ShootRelease();
                     }
                     break;
@@ -58,6 +63,7 @@ public class Raycaster : MonoBehaviour {
         else {
             raycastPointerImage.fillAmount = 0;
             actualTimer = 0;
+            playerScript.ShootRelease();
         }
     }
 

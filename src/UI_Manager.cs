@@ -292,33 +292,37 @@ public class UI_Manager : MonoBehaviour {
     public void Restart() {
         if (itsVR) {
             Analytics.CustomEvent("VR_STANDALONE_REINICIAR");
-            // The coroutine is started just before the scene reloads, which destroys this object,
-            // so it may not get past its first step.
-            StartCoroutine(LoadDevice("None"));
+            // LoadDevice reloads the scene once XR is off; reloading it here would destroy this
+            // object, and the coroutine with it, first.
+            StartCoroutine(LoadDevice("None", SceneManager.GetActiveScene().name));
         }
         else
             Analytics.CustomEvent("NOVR_STANDALONE_REINICIAR");
 
         Time.timeScale = 1;
         // Reloads by build index so the same scene restarts, whichever one is active.
-        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+        if (!itsVR)
+            SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 
     public void Exit() {
         if (itsVR) {
-            StartCoroutine(LoadDevice("None"));
+            StartCoroutine(LoadDevice("None", "Menu"));
             Analytics.CustomEvent("VR_STANDALONE_SALIR");
         } else
             Analytics.CustomEvent("NOVR_STANDALONE_SALIR");
 
         Time.timeScale = 1;
-        SceneManager.LoadScene("Menu");
+        if (!itsVR)
+            SceneManager.LoadScene("Menu");
     }
 
-    IEnumerator LoadDevice(string newDevice) {
+    IEnumerator LoadDevice(string newDevice, string scene) {
         XRSettings.LoadDeviceByName(newDevice);
-        // XR is disabled a frame or more after the device switch, not in the same call.
+        // XR is disabled a frame or more after the device switch, not in the same call; the scene
+        // loads after that.
         yield return new WaitForSeconds(0.1f);
         XRSettings.enabled = false;
+        SceneManager.LoadScene(scene);
     }
 }

@@ -62,8 +62,9 @@ public class Waves : MonoBehaviour {
             }
         }
 
-        // The end of a wave is judged by the spawner's child count, not by actualLivingGhosts.
-        if (!startTimerCount && !waveFinished) {
+        // The end of a wave is judged by the spawner's child count, not by actualLivingGhosts, and
+        // only once the first wave has started.
+        if (gameHasStarted && !startTimerCount && !waveFinished) {
             CheckIfAllGhostAreDead();
         }
     }

@@ -65,9 +65,8 @@ public partial class Weapon : MonoBehaviour
     public virtual void VRShoot()
     {
         SoundManager.instance.LaserShoot();
-        // The VR shot spawns with identity rotation and flies along world forward, not along the
-        // weapon.
-        GameObject bullet = Instantiate(bulletPrefab, bulletSpawn.position, Quaternion.identity);
+        // The VR shot spawns with the weapon's rotation, so it flies where the weapon aims.
+        GameObject bullet = Instantiate(bulletPrefab, bulletSpawn.position, transform.rotation);
         bullet.GetComponent<Rigidbody>().useGravity = false;
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.forward * fireSpeed;
         Destroy(bullet, 1.5f);

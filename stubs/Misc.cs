@@ -208,6 +208,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
+        public void RemoveListener(UnityAction call) { calls.RemoveAll(c => c == call); }
         public void Invoke() { foreach (UnityAction c in calls.ToList()) c(); }
 
         // A listener whose target is a cloned component is bound to the clone.

@@ -60,6 +60,13 @@ public class VRTests : GameTest
         Run("wait 1");
         Assert.Equal(shots, Count(output.ToString(), "audio: laser_shoot"));
         Assert.Contains("boton soltado", output.ToString());
+
+        // Gazing from a ghost at the empty sky releases the trigger too.
+        Ghost(20, 0, 0);
+        Run("look 90 0", "wait 0.3", "look 0 -80", "wait 0.1");
+        shots = Count(output.ToString(), "audio: laser_shoot");
+        Run("wait 1");
+        Assert.Equal(shots, Count(output.ToString(), "audio: laser_shoot"));
     }
 
     [Fact]
@@ -67,16 +74,22 @@ public class VRTests : GameTest
     {
         OpenVR("GameplayVR");
         Run("look 0 36.87", "wait 1.55");
-        Assert.Equal(0.1f, Find<Image>("RaycastPointerImage").fillAmount, 0.05f);
+        Assert.InRange(Find<Image>("RaycastPointerImage").fillAmount, 0.001f, 0.05f);
         Run("wait 0.4");
         Assert.NotNull(GameObject.Find("Bazooka(Clone)"));
         Assert.Null(GameObject.Find("Pistol(Clone)"));
+        // The greanade weapon's VR shot flies where the weapon aims.
+        Run("look 26.57 33.85", "wait 2");
+        Ghost(20, 0, 0);
+        Run("look 90 0", "wait 0.25");
+        Assert.True(GameObject.Find("Greanade(Clone)").GetComponent<Rigidbody>().velocity.normalized.x > 0.9f);
+        Run("look 0 -80");
         Surround();
         Run("wait 1.1");
         Assert.Equal(new Vector3(0, -1.5f, 9), GameObject.Find("LostUI").transform.position);
         Assert.Equal("0", Find<TextMesh>("FinalScore3DTxt").text);
         GameObject manager = GameObject.Find("GameManager");
-        Run("look RestartBtn", "wait 1.6");
+        Run("look RestartBtn", "wait 1.7");
         Assert.Equal("GameplayVR", SceneManager.GetActiveScene().name);
         Assert.True(manager == null);
         Assert.Contains("analytics: VR_STANDALONE_REINICIAR", output.ToString());
@@ -103,7 +116,7 @@ public class VRTests : GameTest
         Assert.Equal("max score: 1", Find<TextMesh>("MaxScoreMesh").text);
         Assert.Equal(1, PlayerPrefs.GetInt("MAX_SCORE_VR"));
         Assert.Equal(5, PlayerPrefs.GetInt("MAX_SCORE_360"));
-        Run("look QuitBtn", "wait 1.6");
+        Run("look QuitBtn", "wait 1.7");
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         foreach (string e in new[] { "PAUSA", "RESUMIR", "FINAL {SCORE=1", "SALIR" }) Assert.Contains("analytics: VR_STANDALONE_" + e, output.ToString());
     }

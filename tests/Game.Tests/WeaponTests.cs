@@ -72,6 +72,7 @@ public class WeaponTests : GameTest
         Assert.NotEqual(slots[0].position, queue[0].transform.position);
         Run("wait 0.5");
         Assert.True(queue[0] == null);
+        Assert.NotNull(GameObject.Find("BallExplotion(Clone)"));
         Assert.Equal(slots[0].position, queue[1].transform.position);
         Assert.Equal(slots[1].position, queue[2].transform.position);
         Assert.Equal(3, All("Ball(Clone)").Length);
