@@ -33,7 +33,6 @@ public class Ball : MonoBehaviour
         Collider[] colliders = Physics.OverlapSphere(transform.position, radius);
         foreach (Collider nearbyObject in colliders)
         {
-            Rigidbody rb = nearbyObject.GetComponent<Rigidbody>();
             if (nearbyObject.GetComponent<Ghost>() != null)
             {
                 nearbyObject.GetComponent<Ghost>().Explode();

@@ -94,9 +94,8 @@ public class Bazooka : Weapon
         rb.isKinematic = false;
         rb.useGravity = true;
         rb.velocity = this.gameObject.transform.forward * fireSpeed;
-        GameObject ball = shootBall;
         // The fired ball lasts 1 s whether or not it hits anything.
-        Destroy(ball, 1f);
+        Destroy(shootBall, 1f);
 
         moveBall = true;
 
@@ -109,8 +108,7 @@ public class Bazooka : Weapon
         // The VR variant flies straight, with no gravity.
         rb.useGravity = false;
         rb.velocity = this.gameObject.transform.forward * fireSpeed;
-        GameObject ball = shootBall;
-        Destroy(ball, 1f);
+        Destroy(shootBall, 1f);
 
         moveBall = true;
     }

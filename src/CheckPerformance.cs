@@ -19,9 +19,8 @@ public class CheckPerformance : MonoBehaviour {
     }
 
     void CheckFPS() {
-        float fps = 0f;
         // For example, a delta of 0.016 s gives 62.
-        fps = (int)(1 / Time.unscaledDeltaTime);
+        float fps = (int)(1 / Time.unscaledDeltaTime);
         fpsText.text = fps.ToString();
     }
 }

@@ -219,7 +219,7 @@ public class Ghost : MonoBehaviour {
 	void CreateDamage()
 	{
 		GameObject newDamage;
-		newDamage = Instantiate(damagePrefab, canvas.position, canvas.rotation) as GameObject;
+		newDamage = Instantiate(damagePrefab, canvas.position, canvas.rotation);
 		newDamage.GetComponent<GhostDmg>().Separate(health);
 		newDamage.transform.SetParent(canvas);
 		newDamage.transform.localPosition = Vector3.zero;

@@ -99,7 +99,7 @@ public class NetManager : NetworkManager
     /// </summary>
     public void AddObject(int index, Vector3 pos)
     {
-        GameObject go = Instantiate(spawnPrefabs[index], pos, Quaternion.identity) as GameObject;
+        GameObject go = Instantiate(spawnPrefabs[index], pos, Quaternion.identity);
         NetworkServer.Spawn(go);
     }
 }

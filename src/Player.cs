@@ -118,7 +118,7 @@ public class Player : MonoBehaviour {
 	void GetInitialWeapon()
 	{
 		GameObject newWeapon;
-		newWeapon = Instantiate(weaponPrefab[0], transform.position, Quaternion.identity) as GameObject;
+		newWeapon = Instantiate(weaponPrefab[0], transform.position, Quaternion.identity);
 		newWeapon.transform.SetParent(weaponHolder);
 		newWeapon.transform.localPosition = new Vector3(0, 0, 0);
 		newWeapon.transform.rotation = Quaternion.identity;
@@ -157,7 +157,7 @@ public class Player : MonoBehaviour {
 		
 		//INSTANCIAR NUEVA ARMA
 		GameObject newWeapon;
-		newWeapon = Instantiate(weaponPrefab[index], transform.position, Quaternion.identity) as GameObject;
+		newWeapon = Instantiate(weaponPrefab[index], transform.position, Quaternion.identity);
 		newWeapon.transform.SetParent(weaponHolder);
 		newWeapon.transform.localPosition = new Vector3(0, 0, 0);
 		newWeapon.transform.rotation = Quaternion.identity;
