@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Base weapon: aims at the last pointed spot or eases back to level, and fires one bullet.
+/// </summary>
 public partial class Weapon : MonoBehaviour
 {
-    /// <summary>
-    /// Base weapon: aims at the last pointed spot or eases back to level, and fires one bullet.
-    /// </summary>
     public float fireRate;
     public float damage;
     public float fireSpeed;

@@ -6,51 +6,51 @@ using UnityEngine.Rendering;
 namespace UnityStandardAssets.ImageEffects
 {	
     // Used for Bloom
+    /// <summary>
+    /// Auto, On and Off choose the bloom HDR handling.
+    /// </summary>
     public enum HDRBloomMode
     {
-        /// <summary>
-        /// Auto, On and Off choose the bloom HDR handling.
-        /// </summary>
         Auto,
         On,
         Off,
     }
+    /// <summary>
+    /// Screen or additive blending of bloom into the image.
+    /// </summary>
     public enum BloomScreenBlendMode
     {
-        /// <summary>
-        /// Screen or additive blending of bloom into the image.
-        /// </summary>
         Screen,
         Add,
     }
 
     // Used to tweak color correction style
+    /// <summary>
+    /// Basic or Complex color correction.
+    /// </summary>
     public enum TweakMode34
     {
-        /// <summary>
-        /// Basic or Complex color correction.
-        /// </summary>
         Basic,
         Complex
     }
 
     // Used to tweak lensflare (2/4 only) style
+    /// <summary>
+    /// Lens flare styles.
+    /// </summary>
     public enum LensflareStyle34
     {
-        /// <summary>
-        /// Lens flare styles.
-        /// </summary>
         Ghosting,
         Anamorphic,
         Combined
     }
 
     // Used for Antialiasing
+    /// <summary>
+    /// Member order sets the numeric values, so reordering changes serialized choices.
+    /// </summary>
     public enum AAMode
     {
-        /// <summary>
-        /// Member order sets the numeric values, so reordering changes serialized choices.
-        /// </summary>
         FXAA2,
         FXAA3Console,
         FXAA1PresetA,
