@@ -72,7 +72,7 @@ public static class Play
     static void Frame()
     {
         Engine.Frame();
-        if (!fast) Thread.Sleep(1000 / 60);
+        if (!fast) Thread.Sleep((int)(Time.frame * 1000));
     }
 
     /// <summary>Wires pointer down and up listeners on a UI object, as an event trigger in the scene does.</summary>
@@ -99,7 +99,7 @@ public static class Play
         switch (w[0])
         {
             case "wait":
-                int frames = (int)Math.Round(F(w[1]) * 60);
+                int frames = (int)Math.Round(F(w[1]) / Time.frame);
                 for (int i = 0; i < frames; i++) Frame();
                 break;
             case "tap":
